@@ -26,7 +26,17 @@ namespace SiteLicenseServer
             _instanceCounter++;
             if (_dataSet == null)
             {
-                _dataSet = Load();
+                try
+                {
+                    _dataSet = Load();
+                }
+                catch
+                {
+                    // An unreadable store: this instance is never disposed, so release it here
+                    _instanceCounter--;
+                    Monitor.Exit(_lockObject);
+                    throw;
+                }
             }
         }
 

@@ -29,6 +29,7 @@ namespace SiteLicenseServer
         protected void btnLogout_Click(object sender, EventArgs e)
         {
             Session.Abandon();
+            System.Web.Security.FormsAuthentication.SignOut();
             System.Web.Security.FormsAuthentication.RedirectToLoginPage();
         }
 

@@ -378,7 +378,7 @@ namespace SiteLicenseServer
         {
             using (DataContext dataContext = new DataContext())
             {
-                SiteLicenseDataSet.SiteLicenseRow data = dataContext.DataSet.SiteLicense.NewSiteLicenseRow();
+                SiteLicenseDataSet.SiteLicenseRow data = dataContext.DataSet.SiteLicense.FirstOrDefault();
                 data.PbMessage = message;
             }
         }
