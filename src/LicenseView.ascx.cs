@@ -102,7 +102,7 @@ namespace SiteLicenseServer
             }
             else
             {
-                panelNoLicense.Visible = false;
+                panelNoLicense.Visible = true;
                 lblLicenseError.Text = info.Message;
             }
             

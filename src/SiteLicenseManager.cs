@@ -490,9 +490,9 @@ namespace SiteLicenseServer
                 ServerLicense result = null;
                 SiteLicenseDataSet.SiteLicenseRow siteLicense = dataContext.DataSet.SiteLicense.FirstOrDefault();
                 List<AuthorizedPanel> updatedPanels = new List<AuthorizedPanel>();
-                bool isOnline = siteLicense.MaxScannerCount > 0;
+                bool isOnline = siteLicense == null || siteLicense.MaxScannerCount > 0;
 
-                if (siteLicense.MaxScannerCount == 0)
+                if (siteLicense == null || siteLicense.MaxScannerCount == 0)
                 {
                     LicenseResponseResult validateResult = ValidateServerLicense(serverName, serverVersion, dataContext);
                     if (validateResult != LicenseResponseResult.Ack)

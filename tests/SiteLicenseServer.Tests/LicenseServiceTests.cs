@@ -33,6 +33,10 @@ namespace SiteLicenseServer.Tests
             Assert.Equal(Sign(license, "Server1", "5.0.0.1"), license.Signature);
             Assert.NotEqual(Sign(license, "Server2", "5.0.0.1"), license.Signature);
             Assert.Empty(SiteLicenseManager.Instance.GetServersAndScanners());
+
+            SiteLicenseManager.AuthorizedPanel panel =
+                new SiteLicenseManager.AuthorizedPanel(0, ScannerPortType.PP, Architecture.CrossConnect, 1, 8);
+            Assert.Equal(LicenseResponseResult.NAckNoLicense, m_service.UpdateOfflinePanel("Server1", "5.0.0.1", panel).Result);
         }
 
         [Fact]

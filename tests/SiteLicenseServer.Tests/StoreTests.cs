@@ -13,6 +13,7 @@ namespace SiteLicenseServer.Tests
     public class StoreTests
     {
         private readonly SiteLicenseManager m_manager = SiteLicenseManager.Instance;
+        private readonly LicenseService m_service = new LicenseService();
 
         public StoreTests()
         {
@@ -89,7 +90,7 @@ namespace SiteLicenseServer.Tests
             Store.AddScanner(2, 0, removed);
             Store.AddScanner(3, 1, removed);
 
-            m_manager.RemoveServer("REMOVED");
+            m_service.RemoveServer("REMOVED");
 
             Assert.Equal(new[] { "kept" }, m_manager.GetServersAndScanners().Keys);
             Assert.Equal(new[] { 1 }, m_manager.GetServersAndScanners()["kept"]);
@@ -107,9 +108,9 @@ namespace SiteLicenseServer.Tests
             Store.AddScanner(1, 0, server);
             Store.AddScanner(2, 0, server);
 
-            m_manager.RemoveScannerPort(1, 0, ScannerPortType.CC);
-            m_manager.RemoveScannerPort(1, 0, ScannerPortType.PP);
-            m_manager.RemoveScanner(2);
+            m_service.RemoveScannerPort("server", 1, ScannerPortType.CC, 0);
+            m_service.RemoveScannerPort("server", 1, ScannerPortType.PP, 0);
+            m_service.RemoveScanner(2);
 
             Assert.Equal(new[] { 1 }, m_manager.GetServersAndScanners()["server"]);
             using (DataContext dataContext = new DataContext())
@@ -129,8 +130,8 @@ namespace SiteLicenseServer.Tests
             Store.AddPanel(second, 16);
             int kept = Store.AddPanel(first, 24);
 
-            m_manager.RemovePanel(single);
-            m_manager.RemoveOfflinePanelsOfServer("SECOND");
+            m_service.RemoveOfflinePanel(single);
+            m_service.RemoveOfflinePanelsOfServer("SECOND");
 
             using (DataContext dataContext = new DataContext())
             {
