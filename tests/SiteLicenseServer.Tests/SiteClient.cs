@@ -77,7 +77,7 @@ namespace SiteLicenseServer.Tests
             {
                 form.Add(new StringContent(field.Value), Quote(field.Key));
             }
-            form.Add(new StringContent(button.Split('$').Last()), Quote(button));
+            form.Add(new StringContent(button), Quote(button));
             form.Add(new ByteArrayContent(file), Quote(fileField), Quote("License.lic"));
             return Post(Address.ToString(), form);
         }

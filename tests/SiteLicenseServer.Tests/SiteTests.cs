@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Xml.Linq;
@@ -25,6 +24,7 @@ namespace SiteLicenseServer.Tests
         {
             using (SiteClient client = new SiteClient())
             {
+                Assert.Equal("image/png", client.Get("Brands/logodefault.png").Content.Headers.ContentType.MediaType);
                 client.Get("Default.aspx");
                 Assert.EndsWith("/Login.aspx", client.Address.AbsolutePath);
 
@@ -37,7 +37,6 @@ namespace SiteLicenseServer.Tests
                 Assert.Contains("Version: 5.0.0.19", client.Text);
                 Assert.Contains("<span id=\"LoginName1\">admin</span>", client.Text);
                 Assert.Contains("Copyright ©", client.Text);
-                Assert.Equal(HttpStatusCode.OK, client.Get("Brands/logodefault.png").StatusCode);
 
                 client.Get("Default.aspx");
                 client.PostBack("__EVENTTARGET", "btnLogout");
