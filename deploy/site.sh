@@ -35,6 +35,8 @@ http
     client_body_temp_path $run/temp/body;
     fastcgi_temp_path $run/temp/fastcgi;
     proxy_temp_path $run/temp/proxy;
+    scgi_temp_path $run/temp/scgi;
+    uwsgi_temp_path $run/temp/uwsgi;
     server
     {
         listen 127.0.0.1:$port;
