@@ -61,13 +61,12 @@ namespace SiteLicenseServer
             }
 
             /// <summary>
-            /// Makes the column an auto-increment key starting from 1
+            /// Makes the column an auto-increment id starting from 1
             /// </summary>
             protected void SetIdentity(string column)
             {
                 Columns[column].AutoIncrement = true;
                 Columns[column].AutoIncrementSeed = 1;
-                PrimaryKey = new DataColumn[] { Columns[column] };
             }
 
             public int Count
@@ -219,7 +218,6 @@ namespace SiteLicenseServer
         {
             public ScannerDataTable() : base("Scanner", "Id:System.Int32")
             {
-                PrimaryKey = new DataColumn[] { Columns["Id"] };
             }
 
             public ScannerRow NewScannerRow()
