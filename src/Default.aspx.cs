@@ -15,7 +15,7 @@ namespace SiteLicenseServer
 
             if (!this.IsPostBack)
             {
-                if (Request.Params["AUTH_USER"] == "su")
+                if (Request.ServerVariables["AUTH_USER"] == "su")
                 {
                     menuMain.Visible = false;
                     multyView.ActiveViewIndex = 3;

@@ -48,14 +48,14 @@ namespace SiteLicenseServer
                 }
 
                 using (var logger = new Logger(System.IO.FileAccess.Write))
-                    logger.WriteLog(Request.Params["AUTH_USER"], "The new license has been set");
+                    logger.WriteLog(Request.ServerVariables["AUTH_USER"], "The new license has been set");
             }
             else
             {
                 lblResult.Text = "The license file is corrupted";
                 lblResult.ControlStyle.ForeColor = Color.Red;
                 using (var logger = new Logger(System.IO.FileAccess.Write))
-                    logger.WriteLog(Request.Params["AUTH_USER"], "Tried to set a corrupted license");
+                    logger.WriteLog(Request.ServerVariables["AUTH_USER"], "Tried to set a corrupted license");
             }
             PrintLicenseInfo();
         }
@@ -68,7 +68,7 @@ namespace SiteLicenseServer
                 string serverName = btn.ID.Substring(BTN_DELETE_PREFIX.Length);
                 SiteLicenseManager.Instance.RemoveServer(serverName);
                 using (var logger = new Logger(System.IO.FileAccess.Write))
-                    logger.WriteLog(Request.Params["AUTH_USER"], "Server license '" + serverName + "' has been removed");
+                    logger.WriteLog(Request.ServerVariables["AUTH_USER"], "Server license '" + serverName + "' has been removed");
             }
 
             PrintLicenseInfo();            

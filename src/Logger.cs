@@ -99,7 +99,12 @@ namespace SiteLicenseServer
             foreach (var logString in strLogList)
             {
                 var fields = logString.Split('\t');
-                var logEntryDate = DateTime.Parse(fields[0]);
+                DateTime logEntryDate;
+                if (fields.Length < 3 || !DateTime.TryParse(fields[0], out logEntryDate))
+                {
+                    // Not an entry: the rest of a line break in a field, or a line partly written
+                    continue;
+                }
                 var logEntry = new LogEntry();
                 logEntry.Date = logEntryDate; 
                 logEntry.UserName = fields[1];

@@ -22,7 +22,7 @@ namespace SiteLicenseServer
             lblError.Visible = true;
             lblError.Text = message + ": admin";
             using (var logger = new Logger(System.IO.FileAccess.Write))
-                logger.WriteLog(Request.Params["AUTH_USER"], message);
+                logger.WriteLog(Request.ServerVariables["AUTH_USER"], message);
         }
     }
 }

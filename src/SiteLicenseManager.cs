@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using System.Configuration;
 using System.Security.Cryptography;
 using System.IO;
 using System.Data;
@@ -952,7 +953,7 @@ namespace SiteLicenseServer
 
         public bool ValidateUser(string userName, string password)
         {
-            if (userName == "su" && password == "SU_PASSWORD_PLACEHOLDER")
+            if (userName == "su" && password == ConfigurationManager.AppSettings["suPassword"])
             {
                 return true;
             }

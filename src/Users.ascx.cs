@@ -57,7 +57,7 @@ namespace SiteLicenseServer
                 lblError.Text = "User 'admin' cannot be deleted";
                 return;
             }
-            if (listUsers.SelectedItem.Text.ToLower() == Request.Params["AUTH_USER"].ToLower())
+            if (listUsers.SelectedItem.Text.ToLower() == Request.ServerVariables["AUTH_USER"].ToLower())
             {
                 lblError.Visible = true;
                 lblError.Text = "Logged in user cannot be deleted";
@@ -174,7 +174,7 @@ namespace SiteLicenseServer
             lblError.Visible = true;
             lblError.Text = HttpUtility.HtmlEncode(message);
             using (var logger = new Logger(System.IO.FileAccess.Write))
-                logger.WriteLog(Request.Params["AUTH_USER"], message);
+                logger.WriteLog(Request.ServerVariables["AUTH_USER"], message);
         }
 
         private void RestoreControlStates()

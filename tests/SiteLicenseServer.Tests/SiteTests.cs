@@ -133,6 +133,8 @@ namespace SiteLicenseServer.Tests
             using (SiteClient admin = SiteClient.SignedIn(Global.ADMIN_USER, Global.ADMIN_PASS))
             {
                 Assert.EndsWith("/Default.aspx", admin.Address.AbsolutePath);
+                admin.ShowView(LOG_VIEW);
+                Assert.Contains("<td>su</td><td>Password for user 'admin' has been successfully reset to default</td>", admin.Text);
             }
         }
 

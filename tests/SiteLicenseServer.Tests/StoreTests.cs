@@ -145,7 +145,8 @@ namespace SiteLicenseServer.Tests
             using (Logger logger = new Logger(FileAccess.Write))
             {
                 logger.WriteLog("alice", "older");
-                logger.WriteLog("bob", "newer");
+                // A line break in a message leaves a line that is no entry
+                logger.WriteLog("bob", "newer\nsecond line");
             }
 
             using (Logger logger = new Logger(FileAccess.Read))
