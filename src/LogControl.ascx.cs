@@ -17,7 +17,7 @@ namespace SiteLicenseServer
         {
             using (var logger = new Logger(System.IO.FileAccess.Read))
             {
-                gridViewLog.DataSource = logger.ReadLogFileds();
+                gridViewLog.DataSource = logger.ReadLogFields();
                 gridViewLog.DataBind();
             }
         }

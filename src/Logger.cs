@@ -91,7 +91,7 @@ namespace SiteLicenseServer
             return log;
         }
 
-        public List<LogEntry> ReadLogFileds()
+        public List<LogEntry> ReadLogFields()
         {
             List<LogEntry> logList = new List<LogEntry>();
             var strLogList = ReadLog();

@@ -151,7 +151,7 @@ namespace SiteLicenseServer.Tests
 
             using (Logger logger = new Logger(FileAccess.Read))
             {
-                var entries = logger.ReadLogFileds().Take(2).ToList();
+                var entries = logger.ReadLogFields().Take(2).ToList();
                 Assert.Equal(new[] { "bob", "alice" }, entries.Select(e => e.UserName));
                 Assert.Equal(new[] { "newer", "older" }, entries.Select(e => e.Message));
                 Assert.True(entries[0].Date >= entries[1].Date);
