@@ -133,7 +133,7 @@ namespace SiteLicenseServer
         {
             tblServers.Rows.Clear();
             Dictionary<String,List<int>> serversToScanners = SiteLicenseManager.Instance.GetServersAndScanners();
-            Dictionary<String,int> argetServerChannels = SiteLicenseManager.Instance.GetServerChannels();
+            Dictionary<String,int> serverChannels = SiteLicenseManager.Instance.GetServerChannels();
             Color[] rowColor = new Color[2] {Color.FromArgb(0xf7f7de), Color.White}; 
             TableRow header1 = new TableRow();
             tblServers.Rows.Add(header1);
@@ -182,7 +182,7 @@ namespace SiteLicenseServer
 
                 TableCell channelsCell = new TableCell();
                 header3.Cells.Add(channelsCell);
-                channelsCell.Text = argetServerChannels[serverName].ToString();
+                channelsCell.Text = serverChannels[serverName].ToString();
                 channelsCell.VerticalAlign = VerticalAlign.Top;
 
                 TableCell ctrlCell = new TableCell();
