@@ -23,7 +23,7 @@ namespace SiteLicenseServer
                 else
                     multyView.ActiveViewIndex = 0;
             }
-            Literal2.Text = "Version: 5.0.0.19";
+            Literal2.Text = "Version: " + Global.VERSION;
         }
 
         protected void btnLogout_Click(object sender, EventArgs e)
