@@ -21,8 +21,6 @@ namespace SiteLicenseServer.CentralLicenseService {
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         
-        private System.ComponentModel.PropertyChangedEventHandler PropertyChangedField;
-        
         [global::System.ComponentModel.BrowsableAttribute(false)]
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
             get {
@@ -33,31 +31,10 @@ namespace SiteLicenseServer.CentralLicenseService {
             }
         }
         
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged {
-            add {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChanged2 = this.PropertyChangedField;
-                do {
-                    PropertyChanged = PropertyChanged2;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChanged3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Combine(PropertyChanged, value)));
-                    PropertyChanged2 = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedField, PropertyChanged3, PropertyChanged);
-                }
-                while ((PropertyChanged != PropertyChanged2));
-            }
-            remove {
-                System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-                System.ComponentModel.PropertyChangedEventHandler PropertyChanged2 = this.PropertyChangedField;
-                do {
-                    PropertyChanged = PropertyChanged2;
-                    System.ComponentModel.PropertyChangedEventHandler PropertyChanged3 = ((System.ComponentModel.PropertyChangedEventHandler)(System.Delegate.Remove(PropertyChanged, value)));
-                    PropertyChanged2 = System.Threading.Interlocked.CompareExchange(ref this.PropertyChangedField, PropertyChanged3, PropertyChanged);
-                }
-                while ((PropertyChanged != PropertyChanged2));
-            }
-        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         
         protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChangedField;
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if ((propertyChanged != null)) {
                 propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
             }
